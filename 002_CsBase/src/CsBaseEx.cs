@@ -73,7 +73,7 @@ namespace CsBase
         }
       }
     }
-    public static DirectoryInfo CreateFatherDirectory(string file)
+    public static DirectoryInfo CreateFatherDirectory(this string file)
     {
       var folder = Path.GetDirectoryName(file)
         ?? throw new DirectoryNotFoundException($"{file}中无父目录");

@@ -17,7 +17,7 @@ namespace CsBase
     public T[] GetList()
     {
       if (Pairs.Count > 10)
-        Pairs  = Pairs.OrderByDescending(x => x.Value).Take (10).ToDictionary ();
+        Pairs  = Pairs.OrderByDescending(x => x.Value).Take (10).ToDictionary (x => x.Key, x => x.Value);
       return Pairs.OrderByDescending(x => x.Value).Select (x => x.Key).ToArray();
     }
   }

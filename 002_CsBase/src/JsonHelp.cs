@@ -68,7 +68,7 @@ public static class JsonHelp
     public static object Parse(this Type type, string txt, JsonSerializerOptions? options = null)
         => JsonSerializer.Deserialize(txt, type, options ?? OptToObj);
 
-    public static T Parse<T>(string txt, JsonSerializerOptions? options = null)
+    public static T Parse<T>(this string txt, JsonSerializerOptions? options = null)
         => JsonSerializer.Deserialize<T>(txt, options ?? OptToObj);
 
     public static object Save(object obj, string file, JsonSerializerOptions? options = null)

@@ -20,4 +20,11 @@ namespace CsBase
     public              string?       AssemblyQualifiedName   { get; set; }
 
   }
+  /// <summary>
+  /// How WeakObject.ValueText is read back; ConverterRW writes it by name.
+  /// </summary>
+  public enum WeakTypeEnum
+  {
+    InterfaceImpl,
+  }
 }

@@ -205,7 +205,7 @@ internal static class ConverterRW
             if (reader.GetString() == nameof(_weak.WeakType))
             {
                 reader.Read();
-                woj.WeakType = Enum.Parse<WeakTypeEnum>(reader.GetString()??"");
+                woj.WeakType = (WeakTypeEnum)Enum.Parse(typeof(WeakTypeEnum), reader.GetString()??"");
             }
             else if (reader.GetString() == nameof(_weak.AssemblyQualifiedName))
             {

@@ -114,7 +114,7 @@ public static class ManagementEx
     /// </summary>
     public static string GetSerialNumber(string path)
     {
-        if (!System.IO.Path.Exists(path))
+        if (!File.Exists(path) && !Directory.Exists(path))
         {
             return "";
         }

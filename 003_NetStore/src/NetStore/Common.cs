@@ -228,7 +228,7 @@ namespace NetStore
                 this.payNo = storeBill.payNo;
                 if (storeBill.attach != null)
                 {
-                    var att = storeBill.attach.Split(".");
+                    var att = storeBill.attach.Split('.');
                     if (att.Length > 0) Name = att[0];
                     if (att.Length > 1) Life = att[1];
                     if (att.Length > 2) DeviceCount = att[2];

@@ -329,7 +329,7 @@ namespace YunGouOS
             foreach (var key in arrKeys)
             { string value = jso[key]?.ToString(); if (!string.IsNullOrEmpty(value)) { stringBuilder.Append(key + "=").Append(value + "&"); } }
             stringBuilder.Append("key=" + payKey);
-            return MD5.HashData(Encoding.UTF8.GetBytes(stringBuilder.ToString())).ToHexString().ToUpper();
+            return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(stringBuilder.ToString())).ToHexString().ToUpper();
         }
     }
 }
