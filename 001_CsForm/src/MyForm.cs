@@ -1513,9 +1513,7 @@ public class MyForm : System.Windows.Forms.Form
 		for(y=0; y < 9; y++){
 		if (wt[x,y,0] == 0){
 		a = 0;
-		// n starts at 0, so slot 0 (the placed digit) is counted, while candidate 9 in slot 9 is
-		// never read.
-		for(n=0; n < 9; n++){
+		for(n=1; n < 10; n++){
 		if (wt[x,y,n] != 0){
 			a = a + 1;
 			// b1 and b2 are declared outside the cell loop and never reset, so values from earlier
