@@ -268,7 +268,10 @@ public class DataGridViewPrinter
         {
             return;
         }
+        // The preview puts its own print controller on Doc; Mono leaves it there, so ours goes back.
+        var controller = Doc.PrintController;
         this.PreviewDialog.ShowDialog();
+        Doc.PrintController = controller;
 
         PrintDialog.AllowSomePages = true;
         PrintDialog.PrinterSettings.FromPage = 1;
@@ -384,7 +387,9 @@ public class DataGridViewPrinter
                     var info = GetCellInfo?.Invoke(dvc);
                     if (info != null)
                     {
-                        e.Graphics?.DrawString(info.Text, info.Font, new SolidBrush(info.ForeColor), cr);
+                        // NoClip: Mono's printer surface drops text clipped to a layout rectangle; the
+                        // text still wraps to the cell's width.
+                        e.Graphics?.DrawString(info.Text, info.Font, new SolidBrush(info.ForeColor), cr, new StringFormat(StringFormatFlags.NoClip));
 
                     }
                     this.x += Widths[i];
