@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CsBase;
+using Xunit;
+
+public class ProcessTest
+{
+    [Fact]
+    public void ExplorerSelectAndOpenStartExplorerWithThePath()
+    {
+        var bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var record = Path.Combine(bin, "args");
+        File.WriteAllText(Path.Combine(bin, "Explorer"), $"#!/bin/sh\necho \"$@\" >> '{record}'\n");
+        System.Diagnostics.Process.Start("chmod", $"+x \"{bin}/Explorer\"")!.WaitForExit();
+        var path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+        try
+        {
+            CsBaseEx.ExplorerSelect("/tmp/a file");
+            for (int i = 0; i < 50 && !File.Exists(record); i++) Thread.Sleep(100);
+            CsBaseEx.ExplorerOpen("/tmp");
+            for (int i = 0; i < 50 && File.ReadAllLines(record).Length < 2; i++) Thread.Sleep(100);
+            Assert.Equal(new[] { "/select,/tmp/a file", "/tmp" }, File.ReadAllLines(record));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+    }
+}
