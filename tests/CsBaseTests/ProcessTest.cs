@@ -32,3 +32,27 @@ public class ProcessTest
         }
     }
 }
+
+public class ShellTest
+{
+    [Fact]
+    public void ExecuteFeedsTheLinesToTheShellAndReturnsWhatItPrinted()
+    {
+        Assert.Equal("one\ntwo\n", "echo one\necho two".Execute("/bin/sh"));
+    }
+
+    [Fact]
+    public void IsOnlineTellsALiveConnectionFromAClosedOne()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var client = new TcpClient();
+        client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+        var peer = listener.AcceptTcpClient();
+        Assert.True(client.IsOnline());
+        peer.Close();
+        listener.Stop();
+        Thread.Sleep(200);
+        Assert.False(client.IsOnline());
+    }
+}

@@ -14,12 +14,12 @@ using Xunit;
 /// <summary>The caller's start: the converters go in before any JSON call, as the README says.</summary>
 static class Caller
 {
-    static Caller()
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Start()
     {
         new JsonColorConverter().AddConverter();
         new JsonFontConverter().AddConverter();
     }
-    public static void Start() { }
 }
 
 public class Sample
@@ -38,7 +38,6 @@ public class DialogTest
     [Fact]
     public void TryEditGivesTheEditedCopyOnOkAndDefaultOnCancel()
     {
-        Caller.Start();
         var original = new Sample();
         Sample? edited = null;
         var seen = Ui.Answer(() => edited = original.TryEdit(title: "Edit"), form =>
@@ -76,7 +75,6 @@ public class DialogTest
     [Fact]
     public void ViewUnitSheetCarriesAStyleThroughJsonToAnotherControl()
     {
-        Caller.Start();
         var from = new Button { BackColor = Color.Red, Font = new Font(FontFamily.GenericSerif, 15, FontStyle.Bold), FlatStyle = FlatStyle.Flat };
         var sheet = new ViewUnitSheet();
         sheet.GetFrom(from);
@@ -93,7 +91,6 @@ public class DialogTest
     [Fact]
     public void FormConfigViewSavesOnCloseAndAppliesOnTheNextOpen()
     {
-        Caller.Start();
         var file = Path.Combine(Application.StartupPath, "ViewConfig.json");
         File.Delete(file);
         using (var form = new FormConfigView())
