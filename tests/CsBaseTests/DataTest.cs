@@ -7,13 +7,11 @@ using Xunit;
 
 public class DataTest
 {
-    static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-
     [Fact]
     public void BuildStokeOfWordOrdersCharactersByStrokesAndListsDuplicates()
     {
-        var data = NewFolder();
-        var output = NewFolder();
+        var data = Temp.NewFolder();
+        var output = Temp.NewFolder();
         Directory.CreateDirectory(Path.Combine(data, "b"));
         File.WriteAllLines(Path.Combine(data, "a.txt"), new[] { "x/5.5927", "x/1.4E00", "x/3.20000" });
         File.WriteAllLines(Path.Combine(data, "b", "c.txt"), new[] { "x/2.4EBA", "x/9.4E00" });

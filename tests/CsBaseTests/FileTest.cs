@@ -5,8 +5,6 @@ using Xunit;
 
 public class FileTest
 {
-    static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-
     [Fact]
     public void IsValidPathWantsADriveLetterPath()
     {
@@ -20,8 +18,8 @@ public class FileTest
     [Fact]
     public void CopyDirectoryAddsOnlyNewFilesAndCreateFatherDirectoryMakesTheParent()
     {
-        var source = NewFolder();
-        var target = NewFolder();
+        var source = Temp.NewFolder();
+        var target = Temp.NewFolder();
         Directory.CreateDirectory(Path.Combine(source, "sub"));
         File.WriteAllText(Path.Combine(source, "old.txt"), "new text");
         File.WriteAllText(Path.Combine(source, "new.txt"), "new");

@@ -12,7 +12,7 @@ public class ProcessTest
     [Fact]
     public void ExplorerSelectAndOpenStartExplorerWithThePath()
     {
-        var bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var bin = Temp.NewFolder();
         var record = Path.Combine(bin, "args");
         File.WriteAllText(Path.Combine(bin, "Explorer"), $"#!/bin/sh\necho \"$@\" >> '{record}'\n");
         System.Diagnostics.Process.Start("chmod", $"+x \"{bin}/Explorer\"")!.WaitForExit();

@@ -57,7 +57,7 @@ public class DialogTest
     [Fact]
     public void SelectFilesGivesTheChosenFileAndTryConfirmTheAnswer()
     {
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var dir = Temp.NewFolder();
         var file = Path.Combine(dir, "a.txt");
         File.WriteAllText(file, "a");
         string[] files = null!;

@@ -16,7 +16,7 @@ public class ManagementTest
     [Fact]
     public void GetSerialNumberFollowsTheDiskLinksToTheDrivesSerial()
     {
-        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        var folder = Temp.NewFolder();
         var disk = ManagementEx.GetDriveOfPath(folder)!.Name;
         Write(folder, "Win32_LogicalDiskToPartition",
             new() { ["Antecedent"] = Partition.Replace("#1", "#0"), ["Dependent"] = @"\\HOST\root\cimv2:Win32_LogicalDisk.DeviceID=""Q:""" },

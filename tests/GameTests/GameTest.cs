@@ -61,7 +61,7 @@ public class GameTest
     /// <summary>Loads 9 rows of a puzzle through File > Load.</summary>
     static void Load(MyForm form, string puzzle)
     {
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".num");
+        var path = Path.Combine(Temp.NewFolder(), "puzzle.num");
         File.WriteAllLines(path, Enumerable.Range(0, 9).Select(r => puzzle.PadRight(81, '.').Substring(r * 9, 9)));
         Menu(form, "File", "Load", Ui.FileName(path));
     }
@@ -149,7 +149,7 @@ public class GameTest
         PickDigit(form, 5);
         Click(form, MouseButtons.Left, cell);
         var saved = (int[,,])T(form).Clone();
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".num");
+        var path = Path.Combine(Temp.NewFolder(), "puzzle.num");
         Menu(form, "File", "Save", Ui.FileName(path));
         var lines = File.ReadAllLines(path);
         Assert.Equal(18, lines.Length);
@@ -167,7 +167,7 @@ public class GameTest
         using var form = Start();
         var cell = Editable(form);
         Click(form, MouseButtons.Right, cell, 5, 5);
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".num");
+        var path = Path.Combine(Temp.NewFolder(), "puzzle.num");
         Menu(form, "File", "SaveAll", Ui.FileName(path));
         Assert.Equal(18 + 81, File.ReadAllLines(path).Length);
         Menu(form, "NewGame", "Init");
