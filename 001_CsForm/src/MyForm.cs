@@ -872,6 +872,7 @@ public class MyForm : System.Windows.Forms.Form
 		if (FIN(m_t) == -2) {
 			MessageBox.Show("失敗しました！");
 			Error(m_t);
+			Invalidate();
 			return;
 		}
 		m_hint = true;
@@ -2182,6 +2183,7 @@ public class MyForm : System.Windows.Forms.Form
 		for (int x=0; x < 9; x++){
 		    for (int y=0; y < 9; y++){
 			    m_t[x,y,0] = m_b[x,y];
+			    for (int n=1; n < 10; n++){ m_t[x,y,n] = 0; }
 			    // Layer 10 at 0 marks a given clue, which the mouse handler will not let the
 			    // player edit.
 			    m_t[x,y,10] = 0;

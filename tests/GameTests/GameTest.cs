@@ -194,6 +194,9 @@ public class GameTest
         Menu(form, "NewGame", "Init");
         AssertNewPuzzle(form);
         Assert.All(Cells(), p => Assert.Empty(Notes(T(form), p)));
+        Click(form, MouseButtons.Right, Editable(form), 5, 5);
+        Menu(form, "NewGame", "Level-1");
+        Assert.All(Cells(), p => Assert.Empty(Notes(T(form), p)));
     }
 
     [Fact]
