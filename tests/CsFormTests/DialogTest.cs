@@ -131,22 +131,28 @@ public class DialogTest
             Assert.Equal(new[] { "1", "2" }, range.Controls.OfType<TextBox>().Select(box => box.Text));
             drawn.Clear();
             Find<RadioButton>(range, "Pa&ges").Checked = true;
-            range.Controls.OfType<TextBox>().ToList().ForEach(box => box.Text = "2");
+            range.Controls.OfType<TextBox>().ToList().ForEach(box => box.Text = "1");
             Find<Button>(form, "OK").PerformClick();
             return true;
         });
         Assert.Equal(new[] { "Page Setup", "", "Print" }, seen.Select(s => s.Split(':')[1]));
-        var first = drawn.First();
-        Assert.True(first > 0);
-        Assert.Equal(Enumerable.Range(first, 60 - first), drawn);
-        // cups-pdf writes the job to ~/PDF; pdftotext reads its text once the file is whole.
-        var printed = "";
-        for (int i = 0; i < 60 && !printed.Contains("row 59"); i++, Thread.Sleep(500))
+        var next = drawn.Count;
+        Assert.InRange(next, 1, 59);
+        Assert.Equal(Enumerable.Range(0, next), drawn);
+        // cups-pdf writes the job to ~/PDF; pdfinfo and pdftotext read it once the file is whole.
+        string Run(string tool, string pdf)
+        {
+            using var run = Process.Start(new ProcessStartInfo(tool, $"\"{pdf}\"" + (tool == "pdftotext" ? " -" : "")) { RedirectStandardOutput = true, UseShellExecute = false })!;
+            return run.StandardOutput.ReadToEnd();
+        }
+        var (info, printed) = ("", "");
+        for (int i = 0; i < 60 && !printed.Contains("tips"); i++, Thread.Sleep(500))
             foreach (var pdf in Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Except(before) : new string[0])
-                using (var text = Process.Start(new ProcessStartInfo("pdftotext", $"\"{pdf}\" -") { RedirectStandardOutput = true, UseShellExecute = false })!)
-                    printed = text.StandardOutput.ReadToEnd();
-        Assert.Contains("row 59", printed);
-        Assert.DoesNotContain($"row {first - 1}\n", printed);
+                (info, printed) = (Run("pdfinfo", pdf), Run("pdftotext", pdf));
+        Assert.Matches(@"Pages:\s+1\n", info);
+        Assert.Contains("tips", printed);
+        Assert.All(Enumerable.Range(0, next), i => Assert.Contains($"row {i}\n", printed));
+        Assert.DoesNotContain($"row {next}\n", printed);
     }
 
     [Fact]

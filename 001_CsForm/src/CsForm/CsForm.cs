@@ -335,7 +335,10 @@ public class DataGridViewPrinter
             }
             if (PageInfo.Tips != null)
             {
-                e.Graphics!.DrawString(PageInfo.Tips, PageInfo.UrlFont, PageInfo.UrlBrush, new PointF(20, s - 60));
+                // At a moved origin, as the cells' text below, for Mono.
+                e.Graphics!.TranslateTransform(20, s - 60);
+                e.Graphics.DrawString(PageInfo.Tips, PageInfo.UrlFont, PageInfo.UrlBrush, new PointF(0, 0));
+                e.Graphics.TranslateTransform(-20, -(s - 60));
             }  
             if (PageInfo.QR != null)
             {
@@ -365,7 +368,9 @@ public class DataGridViewPrinter
                 }
                 PageNo++;
                 NewPage = true;
-                e.HasMorePages = true;
+                // The run ends here when no later page is to be printed.
+                e.HasMorePages = PreView || PageNos.Contains(PageNo);
+                if (!e.HasMorePages) r = 0;
                 return;
             }
             // All pages are drawn in preview; when printing, only the selected ones are.
@@ -388,8 +393,12 @@ public class DataGridViewPrinter
                     if (info != null)
                     {
                         // NoClip: Mono's printer surface drops text clipped to a layout rectangle; the
-                        // text still wraps to the cell's width.
-                        e.Graphics?.DrawString(info.Text, info.Font, new SolidBrush(info.ForeColor), cr, new StringFormat(StringFormatFlags.NoClip));
+                        // text still wraps to the cell's width. Mono also places text as if its x and y
+                        // were points, but moves the transform in page units, so the text goes at the
+                        // origin of a transform moved to the cell.
+                        e.Graphics?.TranslateTransform(cr.X, cr.Y);
+                        e.Graphics?.DrawString(info.Text, info.Font, new SolidBrush(info.ForeColor), new RectangleF(0, 0, cr.Width, cr.Height), new StringFormat(StringFormatFlags.NoClip));
+                        e.Graphics?.TranslateTransform(-cr.X, -cr.Y);
 
                     }
                     this.x += Widths[i];
