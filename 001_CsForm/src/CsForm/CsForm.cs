@@ -367,10 +367,13 @@ public class DataGridViewPrinter
                     continue;
                 }
                 PageNo++;
+                // The run ends here, as after the last row, when no later page is to be printed.
+                if (!PreView && !PageNos.Contains(PageNo))
+                {
+                    break;
+                }
                 NewPage = true;
-                // The run ends here when no later page is to be printed.
-                e.HasMorePages = PreView || PageNos.Contains(PageNo);
-                if (!e.HasMorePages) r = 0;
+                e.HasMorePages = true;
                 return;
             }
             // All pages are drawn in preview; when printing, only the selected ones are.
