@@ -42,7 +42,7 @@ public class JsonTest
     [Fact]
     public void LoadCreatesAMissingFileAndReadsBackTheSavedChange()
     {
-        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "sub", "config.json");
+        var file = Path.Combine(Temp.NewFolder(), "sub", "config.json");
         var config = JsonHelp.Load<Config>(file)!;
         Assert.Equal("default", config.Name);
         Assert.True(File.Exists(file));

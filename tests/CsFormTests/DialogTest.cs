@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -140,15 +139,10 @@ public class DialogTest
         Assert.InRange(next, 1, 59);
         Assert.Equal(Enumerable.Range(0, next), drawn);
         // cups-pdf writes the job to ~/PDF; pdfinfo and pdftotext read it once the file is whole.
-        string Run(string tool, string pdf)
-        {
-            using var run = Process.Start(new ProcessStartInfo(tool, $"\"{pdf}\"" + (tool == "pdftotext" ? " -" : "")) { RedirectStandardOutput = true, UseShellExecute = false })!;
-            return run.StandardOutput.ReadToEnd();
-        }
         var (info, printed) = ("", "");
         for (int i = 0; i < 60 && !printed.Contains("tips"); i++, Thread.Sleep(500))
             foreach (var pdf in Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Except(before) : new string[0])
-                (info, printed) = (Run("pdfinfo", pdf), Run("pdftotext", pdf));
+                (info, printed) = ($"pdfinfo \"{pdf}\"".Execute("sh"), $"pdftotext \"{pdf}\" -".Execute("sh"));
         Assert.Matches(@"Pages:\s+1\n", info);
         Assert.Contains("tips", printed);
         Assert.All(Enumerable.Range(0, next), i => Assert.Contains($"row {i}\n", printed));
@@ -176,7 +170,7 @@ public class DialogTest
     [Fact]
     public void FormQRCShowsThePictureAtImagePath()
     {
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+        var path = Path.Combine(Temp.NewFolder(), "qr.png");
         using (var bmp = new Bitmap(8, 8)) { using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Red); bmp.Save(path); }
         using var qrc = new FormQRC { ImagePath = path };
         qrc.Show();
