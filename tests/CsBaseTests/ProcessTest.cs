@@ -15,7 +15,7 @@ public class ProcessTest
         var bin = Temp.NewFolder();
         var record = Path.Combine(bin, "args");
         File.WriteAllText(Path.Combine(bin, "Explorer"), $"#!/bin/sh\necho \"$@\" >> '{record}'\n");
-        System.Diagnostics.Process.Start("chmod", $"+x \"{bin}/Explorer\"")!.WaitForExit();
+        $"chmod +x \"{bin}/Explorer\"".Execute("/bin/sh");
         var path = Environment.GetEnvironmentVariable("PATH");
         Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
         try

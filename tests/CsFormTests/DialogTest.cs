@@ -142,7 +142,7 @@ public class DialogTest
         var (info, printed) = ("", "");
         for (int i = 0; i < 60 && !printed.Contains("tips"); i++, Thread.Sleep(500))
             foreach (var pdf in Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Except(before) : new string[0])
-                (info, printed) = ($"pdfinfo \"{pdf}\"".Execute("sh"), $"pdftotext \"{pdf}\" -".Execute("sh"));
+                (info, printed) = ($"pdfinfo \"{pdf}\"".Execute("/bin/sh"), $"pdftotext \"{pdf}\" -".Execute("/bin/sh"));
         Assert.Matches(@"Pages:\s+1\n", info);
         Assert.Contains("tips", printed);
         Assert.All(Enumerable.Range(0, next), i => Assert.Contains($"row {i}\n", printed));
