@@ -120,6 +120,7 @@ namespace CsBase
         pc.StartInfo.RedirectStandardError = true;
         pc.StartInfo.CreateNoWindow   = true;
         pc.Start();
+        pc.BeginErrorReadLine();
         pc.StandardInput.AutoFlush    = true;
 
         foreach (var cmd in cmds)
@@ -128,8 +129,8 @@ namespace CsBase
         }
         // "exit" ends the shell so ReadToEnd can return; without it the read would wait forever.
         pc.StandardInput.WriteLine("exit");
-        // Only standard output is read; standard error is redirected but never drained, so heavy
-        // error output can block the child.
+        // Standard output is returned; standard error is drained and dropped, so heavy error output
+        // cannot block the child.
         var result = pc.StandardOutput.ReadToEnd();
         pc.WaitForExit();
         pc.Close();
@@ -142,10 +143,10 @@ namespace CsBase
     /// 笔画文件输出路径</param>
     public static void BuildStokeOfWord (string? dataFolder = null, string? outFolder  = null)
     {
-      dataFolder ??= @"nC:\010Share\Global\全局素材\新华字典网页版\XHZD";
-      outFolder  ??= @"nC:\010Share\Global\全局素材\新华字典网页版";
+      dataFolder ??= @"C:\010Share\Global\全局素材\新华字典网页版\XHZD";
+      outFolder  ??= @"C:\010Share\Global\全局素材\新华字典网页版";
       var cs      = new Dictionary<char, int> ();
-      var cs2     = new Dictionary<string, string> ();
+      var cs2     = new Dictionary<char, string> ();
       var fs      = Directory.GetFiles(dataFolder, "*.txt", SearchOption.AllDirectories);
       var cs3     = new[] { '/', '.' };
       var txt2    = new List<string> ();
@@ -168,13 +169,13 @@ namespace CsBase
           // duplicate list.
           if (cs.ContainsKey(cs5))
           { 
-            var f2  = cs2[ws[2]];
+            var f2  = cs2[cs5];
             txt2.Add($"{ws[2]},{cs5},{f2},{f.Replace(dataFolder, "")}"); 
           }
           else
           { 
             cs.Add(cs5, ds); 
-            cs2.Add(ws[2], f.Replace(dataFolder, "") ?? "");
+            cs2.Add(cs5, f.Replace(dataFolder, "") ?? "");
           }
         }
       }

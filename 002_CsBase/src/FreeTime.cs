@@ -39,7 +39,7 @@ namespace CsBase
         if (this.End >= Beg)
           return Beg <= cs.TimeOfDay && cs.TimeOfDay <= End;
         else
-          return !(End <= cs.TimeOfDay && cs.TimeOfDay <= Beg);
+          return !(End < cs.TimeOfDay && cs.TimeOfDay < Beg);
       } 
     }
   }

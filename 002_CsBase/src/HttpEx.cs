@@ -29,8 +29,7 @@ namespace CsBase
     }
     public static string ToQryString (this System.Text.Json.Nodes.JsonObject jso)
     {
-      // Keys and values are not URL-encoded, so '&', '=' or spaces inside values change the query.
-      return string.Join ("&", jso.Select (v => $"{v.Key}={v.Value}"));
+      return string.Join ("&", jso.Select (v => $"{Uri.EscapeDataString(v.Key)}={Uri.EscapeDataString($"{v.Value}")}"));
     }
   }
 }

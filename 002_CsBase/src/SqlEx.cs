@@ -5,7 +5,7 @@ namespace CsBase;
 public static class SqlEx
 {
     static string Quote(object? v)
-        => $"'{v?.ToString()?.Replace("'", "''")}'";
+        => v == null ? "NULL" : $"'{v.ToString()?.Replace("'", "''")}'";
 
     public static IEnumerable<string> SELECT(this IEnumerable<string> qry, IEnumerable<string> names)
         => qry.Append(names.Any() ? "SELECT " + string.Join(",", names) : "SELECT *");
@@ -38,10 +38,10 @@ public static class SqlEx
         => name + $" IN ({string.Join(",", values.Select(v => Quote(v)))})";
 
     public static string AND(this IEnumerable<string> logics)
-        => logics.Count() == 1 ? logics.First() : string.Join(" AND ", logics).CLOSE();
+        => logics.Count() <= 1 ? string.Concat(logics) : string.Join(" AND ", logics).CLOSE();
 
     public static string OR(this IEnumerable<string> logics)
-        => logics.Count() == 1 ? logics.First() : string.Join(" OR ", logics).CLOSE();
+        => logics.Count() <= 1 ? string.Concat(logics) : string.Join(" OR ", logics).CLOSE();
 
     public static string AND(this JsonObject fliter)
         => fliter.Select(x => $"{x.Key} {x.Value}").AND();

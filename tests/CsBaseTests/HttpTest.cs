@@ -33,13 +33,13 @@ public class HttpTest
     public void PostFormAndGetSendTheJsonObjectAsFormOrQuery()
     {
         using var client = new HttpClient();
-        var form = new JsonObject { ["a"] = "1", ["b"] = "x" };
+        var form = new JsonObject { ["a"] = "1", ["b"] = "x", ["c"] = "x y&z=1" };
         var (url, served) = Listen();
-        Assert.Equal("POST application/x-www-form-urlencoded; charset=utf-8  a=1&b=x", client.PostForm(form, url));
+        Assert.Equal("POST application/x-www-form-urlencoded; charset=utf-8  a=1&b=x&c=x%20y%26z%3D1", client.PostForm(form, url));
         served.Wait();
         (url, served) = Listen();
-        Assert.Equal("GET  ?a=1&b=x ", client.Get(form, url));
+        Assert.Equal("GET  ?a=1&b=x&c=x%20y%26z%3D1 ", client.Get(form, url));
         served.Wait();
-        Assert.Equal("a:1\r\nb:x", form.ToPostManBody());
+        Assert.Equal("a:1\r\nb:x\r\nc:x y&z=1", form.ToPostManBody());
     }
 }

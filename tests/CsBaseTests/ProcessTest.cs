@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using CsBase;
 using Xunit;
 
@@ -39,6 +40,10 @@ public class ShellTest
     public void ExecuteFeedsTheLinesToTheShellAndReturnsWhatItPrinted()
     {
         Assert.Equal("one\ntwo\n", "echo one\necho two".Execute("/bin/sh"));
+        // More error output than a pipe holds.
+        var noisy = Task.Run(() => "head -c 200000 /dev/zero >&2\necho done".Execute("/bin/sh"));
+        Assert.True(noisy.Wait(20000));
+        Assert.Equal("done\n", noisy.Result);
     }
 
     [Fact]

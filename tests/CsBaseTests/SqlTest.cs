@@ -11,7 +11,7 @@ public class SqlTest
         Assert.Equal("SELECT *\r\n FROM Users\r\nWHERE id='1'", "Users".Sql_Select("id='1'"));
         var row = new JsonObject { ["name"] = "O'Neil", ["age"] = 3, ["note"] = null };
         Assert.Equal("INSERT INTO Users\r\n(name,age)\r\nVALUES ('O''Neil','3')", "Users".Sql_Insert(row));
-        Assert.Equal("UPDATE Users\r\nSET name='O''Neil',age='3',note=''\r\nWHERE id='1'", "Users".Sql_Update(row, "id='1'"));
+        Assert.Equal("UPDATE Users\r\nSET name='O''Neil',age='3',note=NULL\r\nWHERE id='1'", "Users".Sql_Update(row, "id='1'"));
         Assert.Equal("DELETE FROM Users", "Users".Sql_Delete());
         Assert.Equal("DELETE FROM Users\r\nWHERE id='1'", "Users".Sql_Delete("id='1'"));
     }
