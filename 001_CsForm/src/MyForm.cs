@@ -11,6 +11,7 @@ public class MyForm : System.Windows.Forms.Form
 	int[,] m_b = new int[9, 9];		//回答バックアップ用
 	int[,,] m_t = new int[9, 9, 11];	//使用中の10個の反転テーブルとヒント用
 	int[,,] m_w = new int[9, 9, 11];	//実験用
+	int[,,] m_keep = new int[9, 9, 11];	//テストモード退避用
 	int[,] m_s = new int[9, 11];		//直線取出し用
 	int m_ano = 100;
 
@@ -215,7 +216,7 @@ public class MyForm : System.Windows.Forms.Form
 	// The completion message shows on one repaint only, since the flag is cleared right after
 	// drawing.
 	if (m_OK){
-		Font font  = new System.Drawing.Font(
+		using Font font  = new System.Drawing.Font(
 		"ＭＳ ゴシック", 30);
 		g.DrawString("完成しました！ ＼(^o^)／", font, 
 		System.Drawing.Brushes.Red, new System.Drawing.PointF(30, 260));
@@ -234,9 +235,9 @@ public class MyForm : System.Windows.Forms.Form
 	int z = (e.Y - 30) % 60 / 20 * 3 + (e.X - 10) % 60 / 20 + 1;
 
 	// The digit buttons sit below y 580, and the clicked column becomes the digit index, later
-	// stored as m_no+1.
+	// stored as m_no+1; right of the nine buttons no digit is picked.
 	if (e.Y > 580) {
-		m_no = w;
+		if (w < 9) { m_no = w; }
 		return;
 	}
 
@@ -740,12 +741,13 @@ public class MyForm : System.Windows.Forms.Form
 			}
 			}
 		//openFileDialog1が取得したファイルを読み込む
-		StreamReader sr = new System.IO.StreamReader(path, System.Text.Encoding.GetEncoding("utf-8"));
+		using StreamReader sr = new System.IO.StreamReader(path, System.Text.Encoding.GetEncoding("utf-8"));
 		//内容を一行ごとに読み込む
 
 		for (x=0; x < 9; x++){ 
 		if ((line = sr.ReadLine())==null) { break; }
-		line = line.Replace('.', '0');
+		// A short line leaves the rest of its row blank.
+		line = line.Replace('.', '0').PadRight(9, '0');
 		for (y=0; y < 9; y++)
 		{
 		// & 15 turns the characters '0'-'9' into 0-9; '.' became '0' on the line above.
@@ -929,14 +931,17 @@ public class MyForm : System.Windows.Forms.Form
 	} //PreHint end
 
 	private void HintOne(object sender, System.EventArgs e){
-		// m_ano walks 0, 10, 20 (rows, columns, boxes) across calls; Reset sets it to 100 so the
-		// next call starts over at rows.
-		if (m_ano >= 49) { m_ano = 0; }
+		// m_ano walks 0, 10, 20, 30 (rows, columns, boxes, boxes by column) across calls, then starts
+		// over; it outlasts this call's Reset, and other commands set it to 100, so the next call
+		// after them starts at rows.
+		if (m_ano >= 40) { m_ano = 0; }
 		if (m_ano < 40) { 
 			Analyze(m_ano);
 			m_ano += 10;
 		}
+		int ano = m_ano;
 		Reset(false, m_test);
+		m_ano = ano;
 	} //HintOne end
 
 	private void HintAll(object sender, System.EventArgs e){
@@ -1025,7 +1030,7 @@ public class MyForm : System.Windows.Forms.Form
 		    for (int x=0; x < 9; x++){
 	            for (int y=0; y < 9; y++){
                     for (int z=0; z < 11; z++){
-        				m_w[x,y,z] = m_t[x,y,z];
+        				m_keep[x,y,z] = m_t[x,y,z];
 	               }               
                    }               
                } 
@@ -1036,7 +1041,7 @@ public class MyForm : System.Windows.Forms.Form
 		    for (int x=0; x < 9; x++){
 	            for (int y=0; y < 9; y++){
                     for (int z=0; z < 11; z++){
-        				m_t[x,y,z] = m_w[x,y,z];
+        				m_t[x,y,z] = m_keep[x,y,z];
 	               }               
                    }               
                } 
@@ -1462,11 +1467,14 @@ public class MyForm : System.Windows.Forms.Form
 		int b1 = 0;
 		int b2 = 0;
 
-		// Nine levels means at least nine guesses in a row; the program then shuts down instead of
-		// searching further.
+		// Nine levels means at least nine guesses in a row; the program then shuts down, once, and
+		// this branch goes no deeper.
 		if (no > 8){
+			if (!IsDisposed){
 			MessageBox.Show("再帰呼び出しが制限を超えました。");
 			Application.Exit();
+			}
+			return false;
 		    }
 		// Working on the fresh grid wt keeps the caller's t unchanged when a branch fails.
 		CreateHint(wt, t);
@@ -1514,11 +1522,11 @@ public class MyForm : System.Windows.Forms.Form
 		for(y=0; y < 9; y++){
 		if (wt[x,y,0] == 0){
 		a = 0;
+		b1 = 0;
 		for(n=1; n < 10; n++){
 		if (wt[x,y,n] != 0){
 			a = a + 1;
-			// b1 and b2 are declared outside the cell loop and never reset, so values from earlier
-			// cells carry over.
+			// b1 takes this cell's first candidate and b2 its last.
 			if (b1 == 0) { b1 = n; }
 			else{ b2 = n; }
 			}

@@ -11,6 +11,8 @@ public class GameTest
 {
     /// <summary>Made by Generate(50); Super found no answer for it while candidate 9 was never tried.</summary>
     const string NeedsNine = "....251633.1.8752452.61.78...8......65274..3...95.26.....89..56.4.3.6..2..6.54.17";
+    /// <summary>Made by Generate(58); Super went past its nine-level limit while a cell's guess took an earlier cell's digit.</summary>
+    const string OwnGuesses = "..4..97...7..4..3..1...7....2..8...9....92...8.9..4627...6.3...1.2..8.6...6..1...";
     /// <summary>Cell (0,0) sees 1-8 in its row and 9 in its column: no candidate is left.</summary>
     const string Broken = ".12345678" + "9........";
 
@@ -109,6 +111,7 @@ public class GameTest
         var cell = Editable(form);
         var given = Cells().First(p => t[p.r, p.c, 10] == 0);
         PickDigit(form, 7);
+        Mouse(form, MouseButtons.Left, 560, 600);
         Click(form, MouseButtons.Left, cell);
         Assert.Equal(7, t[cell.r, cell.c, 0]);
         Click(form, MouseButtons.Left, cell);
@@ -159,6 +162,9 @@ public class GameTest
         Menu(form, "File", "Load", Ui.FileName(path));
         Assert.Equal(path, form.Text);
         Assert.All(Cells(), p => Assert.Equal((saved[p.r, p.c, 0], saved[p.r, p.c, 10]), (T(form)[p.r, p.c, 0], T(form)[p.r, p.c, 10])));
+        File.WriteAllLines(path, Enumerable.Repeat("5", 9));
+        Menu(form, "File", "Load", Ui.FileName(path));
+        Assert.All(Cells(), p => Assert.Equal(p.c == 0 ? (5, 0) : (0, 1), (T(form)[p.r, p.c, 0], T(form)[p.r, p.c, 10])));
     }
 
     [Fact]
@@ -251,6 +257,12 @@ public class GameTest
         Assert.All(Cells().Where(p => t[p.r, p.c, 0] == 0), p => Assert.Contains(b[p.r, p.c], Notes(t, p)));
         Assert.Contains("ヒントを引き継ぎます", Menu(form, "Hint", "PreHint").Single());
         AssertTags();
+        Load(form, NeedsNine);
+        Menu(form, "Hint", "SetHint");
+        Menu(form, "Hint", "HintOne");
+        Menu(form, "Hint", "HintOne");
+        // The second HintOne works on the columns, which leave (3, 5) only its 9.
+        Assert.Equal(new[] { 9 }, Notes(T(form), (3, 5)));
     }
 
     [Fact]
@@ -292,6 +304,7 @@ public class GameTest
         PickDigit(form, 4);
         Click(form, MouseButtons.Left, Editable(form));
         Assert.NotEqual(before, T(form).Cast<int>());
+        Menu(form, "TestMode", "Search");
         Assert.Contains("通常モード", Menu(form, "TestMode", "Chenge").Single());
         Assert.Equal(before, T(form).Cast<int>());
     }
@@ -326,14 +339,17 @@ public class GameTest
     }
 
     [Fact]
-    public void SuperSolvesAPuzzleWhoseGuessNeedsNine()
+    public void SuperSolvesPuzzlesWhoseGuessesNeedNineAndTheirOwnDigits()
     {
         using var form = Start();
-        Load(form, NeedsNine);
-        Assert.Empty(Menu(form, "Help", "Super"));
-        var t = T(form);
-        Assert.True(IsFullGrid((r, c) => t[r, c, 0]));
-        Assert.All(Cells().Where(p => NeedsNine[p.r * 9 + p.c] != '.'), p => Assert.Equal(NeedsNine[p.r * 9 + p.c] - '0', t[p.r, p.c, 0]));
+        foreach (var puzzle in new[] { NeedsNine, OwnGuesses })
+        {
+            Load(form, puzzle);
+            Assert.Empty(Menu(form, "Help", "Super"));
+            var t = T(form);
+            Assert.True(IsFullGrid((r, c) => t[r, c, 0]));
+            Assert.All(Cells().Where(p => puzzle[p.r * 9 + p.c] != '.'), p => Assert.Equal(puzzle[p.r * 9 + p.c] - '0', t[p.r, p.c, 0]));
+        }
     }
 
     [Fact]

@@ -44,7 +44,7 @@ public static class CsFormEx
         {
             return default;
         }
-        PropertyGridForm form = new PropertyGridForm(oldCfg);
+        using PropertyGridForm form = new PropertyGridForm(oldCfg);
         if (font != null)
         {
             form.PGridView.Font = font;
