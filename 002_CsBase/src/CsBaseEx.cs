@@ -91,7 +91,7 @@ namespace CsBase
     }
     public static void ExplorerOpen (string path)
     {
-      Process.Start("Explorer", string.Empty + path);
+      Process.Start("Explorer", path);
     }
     public static string[] ToLines (this string txt)
     {
@@ -145,56 +145,52 @@ namespace CsBase
     {
       dataFolder ??= @"C:\010Share\Global\全局素材\新华字典网页版\XHZD";
       outFolder  ??= @"C:\010Share\Global\全局素材\新华字典网页版";
-      var cs      = new Dictionary<char, int> ();
-      var cs2     = new Dictionary<char, string> ();
-      var fs      = Directory.GetFiles(dataFolder, "*.txt", SearchOption.AllDirectories);
-      var cs3     = new[] { '/', '.' };
-      var txt2    = new List<string> ();
+      var strokes     = new Dictionary<char, int> ();
+      var firstFiles  = new Dictionary<char, string> ();
+      var fs          = Directory.GetFiles(dataFolder, "*.txt", SearchOption.AllDirectories);
+      var separators  = new[] { '/', '.' };
+      var duplicates  = new List<string> ();
       foreach(var f in fs)
       {
         var lines = File.ReadAllLines(f);
         foreach(var line in lines)
         {
-          var ws  = line.Split(cs3);
+          var ws  = line.Split(separators);
           // Each line must split on '/' and '.' into at least three fields, the second an integer
           // and the third hex.
-          var ds  = int.Parse(ws[1]);
+          var strokeCount = int.Parse(ws[1]);
           if (ws[2].Length > 4)
             continue;
-          var cs4 = BitConverter.GetBytes(uint.Parse(ws[2], NumberStyles.HexNumber));
+          var bytes = BitConverter.GetBytes(uint.Parse(ws[2], NumberStyles.HexNumber));
           // The hex value is read as a UTF-16 code unit, e.g. "4E00" gives the character at
           // U+4E00.
-          var cs5 = Encoding.Unicode.GetString(cs4)[0];
+          var character = Encoding.Unicode.GetString(bytes)[0];
           // The first file to list a character keeps its stroke count; later hits go to the
           // duplicate list.
-          if (cs.ContainsKey(cs5))
+          if (strokes.ContainsKey(character))
           { 
-            var f2  = cs2[cs5];
-            txt2.Add($"{ws[2]},{cs5},{f2},{f.Replace(dataFolder, "")}"); 
+            duplicates.Add($"{ws[2]},{character},{firstFiles[character]},{f.Replace(dataFolder, "")}"); 
           }
           else
           { 
-            cs.Add(cs5, ds); 
-            cs2.Add(cs5, f.Replace(dataFolder, "") ?? "");
+            strokes.Add(character, strokeCount); 
+            firstFiles.Add(character, f.Replace(dataFolder, ""));
           }
         }
       }
       List<string> txt = new ();
-      foreach (var a in cs.Keys)
+      foreach (var a in strokes.Keys)
       {
-        var c = cs[a];
         // Counts are zero-padded to six digits so a string sort orders by stroke count.
-        var d = $"{c:000000} {a}";
-        txt.Add(d);
+        txt.Add($"{strokes[a]:000000} {a}");
       }
       txt   = txt.OrderBy (x => x).ToList ();
       File.WriteAllLines($"{outFolder}\\GB2312_OrdByStroke.stn", txt);
-      File.WriteAllLines($"{outFolder}\\GB2312_OrdByStroke.stn.dup", txt2);
+      File.WriteAllLines($"{outFolder}\\GB2312_OrdByStroke.stn.dup", duplicates);
     }
     public static int DuplicateCount<T> (this IEnumerable<T> set)
     {
-      var n = set.Count() - set.Distinct().Count();
-      return n;
+      return set.Count() - set.Distinct().Count();
     }
     public static string ToDBC (string input)
     {

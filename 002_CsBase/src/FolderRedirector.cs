@@ -59,20 +59,20 @@ namespace CsBase
       {
         try
         {
-          var ss  = File.ReadAllText(tag, System.Text.Encoding.UTF8);
+          var tagPath = File.ReadAllText(tag, System.Text.Encoding.UTF8);
           // Only a valid drive-letter path from the tag is used; otherwise the
           // LocalApplicationData default applies.
-          if (CsBaseEx.IsValidPath(ss))
-            Target = ss;
+          if (CsBaseEx.IsValidPath(tagPath))
+            Target = tagPath;
         }
         catch
         { }
 
-        var sf  = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        var localData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         //如果是应该商店程序，则可执行程序所在目录不可写入
-        if (AppContext.BaseDirectory.Contains("WindowsApps") && sf.Contains(@"\Packages\"))
-          sf = sf.Substring(0, sf.IndexOf(@"\Packages\"));
-        Target ??= $@"{sf}\{AppDomain.CurrentDomain.FriendlyName}\{Name}\";
+        if (AppContext.BaseDirectory.Contains("WindowsApps") && localData.Contains(@"\Packages\"))
+          localData = localData.Substring(0, localData.IndexOf(@"\Packages\"));
+        Target ??= $@"{localData}\{AppDomain.CurrentDomain.FriendlyName}\{Name}\";
         // 用户目录下的软件定义目录
         if (Directory.Exists(Target + @"Help\"))
           Directory.Delete(Target + @"Help\", true);

@@ -35,11 +35,11 @@ namespace CsBase
     /// </summary>
     public bool         NowMatch  { get 
       {
-        var cs  = DateTime.Now;
+        var now = DateTime.Now;
         if (this.End >= Beg)
-          return Beg <= cs.TimeOfDay && cs.TimeOfDay <= End;
+          return Beg <= now.TimeOfDay && now.TimeOfDay <= End;
         else
-          return !(End < cs.TimeOfDay && cs.TimeOfDay < Beg);
+          return !(End < now.TimeOfDay && now.TimeOfDay < Beg);
       } 
     }
   }

@@ -18,15 +18,14 @@ namespace CsBase
     public static HostEntry? Parse (string str)
     {
       if (string.IsNullOrEmpty(str)) return null;
-      var arry      = str.Split(',');
-      var result    = new HostEntry
+      var fields    = str.Split(',');
+      return new HostEntry
       {
-        Name      = arry[0],
-        Valid     = int.Parse (arry[1]),
-        Port      = int.Parse (arry[2]),
-        Url       = arry[3]
+        Name      = fields[0],
+        Valid     = int.Parse (fields[1]),
+        Port      = int.Parse (fields[2]),
+        Url       = fields[3]
       };
-      return result;
     }
 
     public override string ToString()
