@@ -38,13 +38,12 @@ public static class CsFormEx
         {
             return default;
         }
-        string cfgstring = cfg.ToText();
-        var oldCfg = cfgstring.Parse<T>();
-        if (oldCfg == null)
+        var copy = cfg.ToText().Parse<T>();
+        if (copy == null)
         {
             return default;
         }
-        using PropertyGridForm form = new PropertyGridForm(oldCfg);
+        using PropertyGridForm form = new PropertyGridForm(copy);
         if (font != null)
         {
             form.PGridView.Font = font;
@@ -57,7 +56,7 @@ public static class CsFormEx
         {
             return default;
         }
-        return oldCfg;
+        return copy;
     }
     public static bool TryConfirm(string msg, string caption)
     {
@@ -323,27 +322,27 @@ public class DataGridViewPrinter
     {
         if (NewPage)
         {
-           var s= e.PageSettings.Bounds.Bottom;
-           var w= e.PageSettings.Bounds.Right; 
+           var bottom = e.PageSettings.Bounds.Bottom;
+           var right = e.PageSettings.Bounds.Right;
             if (PageInfo.WaterMarking != null)
             {
                 // Rotation is undone right after drawing so the rows and footer are drawn
                 // unrotated.
                 e.Graphics!.RotateTransform(-45);
-                e.Graphics.DrawString(PageInfo.WaterMarking, PageInfo.WaterMarkingFont, PageInfo.WaterMarkingBrush, new PointF(-300, s / 2  - 100));
+                e.Graphics.DrawString(PageInfo.WaterMarking, PageInfo.WaterMarkingFont, PageInfo.WaterMarkingBrush, new PointF(-300, bottom / 2  - 100));
                 e.Graphics.RotateTransform(45);
             }
             if (PageInfo.Tips != null)
             {
                 // At a moved origin, as the cells' text below, for Mono.
-                e.Graphics!.TranslateTransform(20, s - 60);
+                e.Graphics!.TranslateTransform(20, bottom - 60);
                 e.Graphics.DrawString(PageInfo.Tips, PageInfo.UrlFont, PageInfo.UrlBrush, new PointF(0, 0));
-                e.Graphics.TranslateTransform(-20, -(s - 60));
+                e.Graphics.TranslateTransform(-20, -(bottom - 60));
             }  
             if (PageInfo.QR != null)
             {
                 var qrsize = 150;
-                e.Graphics!.DrawImage(PageInfo.QR, w - qrsize - 20, s - qrsize - 20, qrsize, qrsize);
+                e.Graphics!.DrawImage(PageInfo.QR, right - qrsize - 20, bottom - qrsize - 20, qrsize, qrsize);
             }
             this.y = e.MarginBounds.Top;
             this.x = e.MarginBounds.Left;

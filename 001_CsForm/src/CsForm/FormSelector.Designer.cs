@@ -44,7 +44,7 @@ namespace CsForm
             GViewItems.ReadOnly = true;
             GViewItems.Size = new System.Drawing.Size(636, 220);
             GViewItems.TabIndex = 1;
-            GViewItems.CellClick += GViewProduct_CellClick;
+            GViewItems.CellClick += GViewItems_CellClick;
             GViewItems.CellDoubleClick += GViewItems_CellDoubleClick;
             // 
             // FormSelector

@@ -32,7 +32,7 @@ namespace CsForm
             });
         }
 
-        private void GViewProduct_CellClick(object sender, DataGridViewCellEventArgs e)
+        private void GViewItems_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             // -1 means a header cell was clicked.
             if (e.ColumnIndex == -1 || e.RowIndex == -1)

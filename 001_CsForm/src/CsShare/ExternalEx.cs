@@ -123,7 +123,6 @@ public static class ManagementEx
         {
             return "";
         }
-        var diskParts = GetValues<LogicalDiskToPartition>();
         var diskPart = GetValues<LogicalDiskToPartition>()
             .FirstOrDefault(v => diskInfo.Name.StartsWith(v.DiskID));
        
