@@ -307,7 +307,7 @@ public class MyForm : System.Windows.Forms.Form
 		if (m_t[h,w,0] == 0) {	//色ヒント
 			// In colour mode a right click adds 10 to the note value modulo 60, which the
 			// candidate mask (% 10) ignores.
-			m_t[h,w,z] = (m_t[h,w,z] + 5 * 2) % 60;
+			m_t[h,w,z] = (m_t[h,w,z] + 10) % 60;
 		}
 	}//終了 if(m_col  == false)
 	}//終了 if_RIGHT
