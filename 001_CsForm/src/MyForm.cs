@@ -935,10 +935,8 @@ public class MyForm : System.Windows.Forms.Form
 		// over; it outlasts this call's Reset, and other commands set it to 100, so the next call
 		// after them starts at rows.
 		if (m_ano >= 40) { m_ano = 0; }
-		if (m_ano < 40) { 
-			Analyze(m_ano);
-			m_ano += 10;
-		}
+		Analyze(m_ano);
+		m_ano += 10;
 		int ano = m_ano;
 		Reset(false, m_test);
 		m_ano = ano;
